@@ -1,0 +1,261 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+public class CharactorManager : MonoBehaviour
+{
+	private enum CHARA_STAT : int
+	{
+		MOVE = 0,
+		STAY,
+	}
+
+	private enum MOVE_STAT : int
+	{
+		UP = 0,
+		DOWN,
+		LEFT,
+		RIGHT,
+	}
+
+	private string charaPath = "chara/";
+	
+	private string[] moveUpName = new string[] {
+				"chara_32_10",
+				"chara_32_9",
+				"chara_32_11",
+				"chara_32_9"
+			};
+	private string[] moveDownName = new string[] {
+				"chara_32_1",
+				"chara_32_0",
+				"chara_32_2",
+				"chara_32_0"
+			};
+	private string[] moveLeftName = new string[] {
+				"chara_32_4",
+				"chara_32_3",
+				"chara_32_5",
+				"chara_32_3"
+			};
+	private string[] moveRightName = new string[] {
+				"chara_32_7",
+				"chara_32_6",
+				"chara_32_8",
+				"chara_32_6"
+			};
+
+	const int MOVE_SPEED = 150;
+	//上から //下から、、、どっちか決める
+	float[] moveX = new float[] { -130f, 190f };
+	//右から　左から、、、どっちか決める
+	float[] moveY = new float[] { 95f, 290f };
+
+	//表示時間
+	float statTime = 5f;
+	//画像切り替え時間
+	float spriteChangeTime = 0.3f;
+
+	public Image charaImg;
+
+	private GameManager gameManager;
+
+	private Sprite[] moveUp;
+	private Sprite[] moveDown;
+	private Sprite[] moveLeft;
+	private Sprite[] moveRight;
+
+	private CHARA_STAT charaStat;
+	private MOVE_STAT moveStat;
+
+	private float statTimeCount;
+	private float spriteChangeTimeCount;
+
+	private int moveSpriteNo;
+
+	private bool moveFlg;
+	private bool taklFlg;
+
+	// Use this for initialization
+	void Start ()
+	{
+		gameManager = GameObject.FindGameObjectWithTag ("GameManager").GetComponent<GameManager> ();
+
+		charaStat = CHARA_STAT.STAY;
+		SetSprite ();
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		if (charaStat == CHARA_STAT.STAY) {
+			charaImg.sprite = moveDown [1];
+
+			statTimeCount += Time.deltaTime;
+
+			if (statTimeCount >= statTime) {
+				statTimeCount = 0;
+			}
+		}
+
+		switch (charaStat) {
+		case CHARA_STAT.MOVE:
+			spriteChangeTimeCount += Time.deltaTime;
+
+			if (spriteChangeTimeCount >= spriteChangeTime) {
+				spriteChangeTimeCount = 0;
+				moveSpriteNo++;
+
+				if (moveSpriteNo >= 3) {
+					moveSpriteNo = 1;
+				}
+
+				switch (moveStat) {
+				case MOVE_STAT.UP:
+					charaImg.sprite = moveUp [moveSpriteNo];
+					break;
+				case MOVE_STAT.DOWN:
+					charaImg.sprite = moveDown [moveSpriteNo];
+					break;
+				case MOVE_STAT.LEFT:
+					charaImg.sprite = moveLeft [moveSpriteNo];
+					break;
+				case MOVE_STAT.RIGHT:
+					charaImg.sprite = moveRight [moveSpriteNo];
+					break;
+				}
+			}
+			
+			break;
+		}
+
+	}
+
+	//スプライトをセットする
+	private void SetSprite ()
+	{
+		Sprite[] spArray = Resources.LoadAll<Sprite> (charaPath + "chara_32");
+
+		//初期化
+		moveUp = new Sprite[moveUpName.Length];
+		moveDown = new Sprite[moveDownName.Length];
+		moveLeft = new Sprite[moveLeftName.Length];
+		moveRight = new Sprite[moveRightName.Length];
+
+		for (int i = 0; i < spArray.Length; i++) {
+			for (int j = 0; j < moveUpName.Length; j++) {
+				if (spArray [i].name.Equals (moveUpName [j])) {
+					moveUp [j] = spArray [i];
+				}
+				if (spArray [i].name.Equals (moveDownName [j])) {
+					moveDown [j] = spArray [i];
+				}
+				if (spArray [i].name.Equals (moveLeftName [j])) {
+					moveLeft [j] = spArray [i];
+				}
+				if (spArray [i].name.Equals (moveRightName [j])) {
+					moveRight [j] = spArray [i];
+				}
+			}
+		}
+	}
+
+	//作業状態、移動状態の切り替え
+	private void ChangeStat ()
+	{
+		//AとかBとかが入ってる
+		int statNo = Random.Range (0, System.Enum.GetNames (typeof(CHARA_STAT)).Length);
+
+		charaStat = (CHARA_STAT)statNo;
+	}
+
+	//どっち方向に行くか
+	private void MoveCharactor ()
+	{
+		int no = Random.Range (0, 3);
+	}
+
+	public void MoveX (bool moveYFlg)
+	{	
+		charaStat = CHARA_STAT.MOVE;
+
+		float posX;
+		if (moveYFlg) {
+			posX = -26f;
+		} else {
+			posX = -168.6f;
+		}
+
+		if (transform.localPosition.x >= posX) {
+			moveStat = MOVE_STAT.LEFT;
+			charaImg.sprite = moveLeft [moveSpriteNo];
+		} else {
+			moveStat = MOVE_STAT.RIGHT;
+			charaImg.sprite = moveRight [moveSpriteNo];
+		}
+
+		Hashtable moveParam = new Hashtable ();
+		moveParam.Add ("x", posX);
+		moveParam.Add ("speed", MOVE_SPEED);
+		moveParam.Add ("easeType", iTween.EaseType.easeInOutSine);
+		moveParam.Add ("isLocal", true);
+
+		if (moveYFlg) {
+			moveParam.Add ("oncomplete", "MoveY");
+			moveParam.Add ("oncompleteparams", false);
+		} else {
+			moveParam.Add ("oncomplete", "ChangeStay");
+		}
+		
+		moveParam.Add ("oncompletetarget", this.gameObject);
+		
+		iTween.MoveTo (this.gameObject, moveParam);
+	}
+
+	public void MoveY (bool moveXFlg)
+	{
+		charaStat = CHARA_STAT.MOVE;
+		float posY;
+
+		if (moveXFlg) {
+			posY = 204f;
+		} else {
+			posY = 358f;
+		}
+
+		if (transform.localPosition.y >= posY) {
+			moveStat = MOVE_STAT.DOWN;
+			charaImg.sprite = moveDown [moveSpriteNo];
+
+		} else {
+			moveStat = MOVE_STAT.UP;
+			charaImg.sprite = moveUp [moveSpriteNo];
+		}
+
+		Hashtable moveParam = new Hashtable ();
+		moveParam.Add ("y", posY);
+		moveParam.Add ("speed", MOVE_SPEED);
+		moveParam.Add ("easeType", iTween.EaseType.easeInOutSine);
+		moveParam.Add ("isLocal", true);
+
+		if (moveXFlg) {
+			moveParam.Add ("oncomplete", "MoveX");
+			moveParam.Add ("oncompleteparams", false);
+		} else {
+			moveParam.Add ("oncomplete", "ChangeStay");
+		}
+
+		moveParam.Add ("oncompletetarget", this.gameObject);
+
+		iTween.MoveTo (this.gameObject, moveParam);
+	}
+
+	private void ChangeStay ()
+	{
+		gameManager.moveFlg = false;
+		moveFlg = false;
+
+		charaStat = CHARA_STAT.STAY;
+	}
+
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class ReplayStoryManager : MonoBehaviour {
+
+    // ===========================
+    // シリアライズ変数
+    // ===========================
+    public StoryData storyData;
+    public GameObject replayStoryItem;
+    public Transform itemPlace;
+
+    // ===========================
+    // プライベート変数
+    // ===========================
+    private GameData gameData;
+
+
+    // 全体の初期化処理
+    void Start () {
+        this.name = "ReplayStoryWinow";
+        gameData = GameObject.FindGameObjectWithTag("GameData").GetComponent<GameData>();
+
+        CreateReplayStoryItem();
+	}
+
+    /// <summary>
+    /// アイテムをStoryDataをもとに作る
+    /// </summary>
+    private void CreateReplayStoryItem()
+    {
+        for (int i= 0;i< storyData.sheets[gameData.localizeLang].list.Count; i++)
+        {
+            
+            GameObject spritItemObj = Instantiate(replayStoryItem, itemPlace, false) as GameObject;
+            spritItemObj.GetComponent<ReplayStoryItem>().InityStoryData(storyData.sheets[gameData.localizeLang].list[i]);
+        }
+
+    }
+
+    /// <summary>
+    /// 閉じる処理
+    /// </summary>
+    public void Close()
+    {
+        SoundManager.Instance.PlaySE(SoundManager.ENUM_SE.BUTTON);
+        Destroy(this.gameObject);
+    }
+
+}
