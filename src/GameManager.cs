@@ -193,6 +193,7 @@ public class GameManager : MonoBehaviour {
       if (uiManager.syatikuTimeCount >= ( homeTime[gameData.storyProgress,1] -1)) {
         if(!moveFlg){
           moveFlg = true;
+          GameObject.FindGameObjectWithTag ("Chara").GetComponent<CharactorManager> ().MoveX (true);
         }
       }
       // One of the two moves is called every frame, but homeFlg and companyFlg make each act only
@@ -208,6 +209,7 @@ public class GameManager : MonoBehaviour {
       if (uiManager.syatikuTimeCount >= ( homeTime[gameData.storyProgress,0] -1)) {
         if(!moveFlg){
           moveFlg = true;
+          GameObject.FindGameObjectWithTag ("Chara").GetComponent<CharactorManager> ().MoveX (true);
         }
       }
 			if( uiManager.syatikuTimeCount >=homeTime[gameData.storyProgress,0] && uiManager.syatikuTimeCount <= homeTime[gameData.storyProgress,1]){

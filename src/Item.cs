@@ -259,6 +259,7 @@ public class Item : MonoBehaviour {
     {
         if (disableFlg) return;
         longtapFlg = true;
+        buyFlg = false;
         longTapTimer = 0f;
         buyTimer = 0f;
     }

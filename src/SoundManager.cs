@@ -11,6 +11,9 @@ public partial class SoundManager : MonoBehaviour {
 		BUTTON,
 	}
 
+	public enum ENUM_VOICE {
+	}
+
 	protected static SoundManager instance; //インスタンス
 
 	//AudioSource

@@ -1,0 +1,83 @@
+/*
+ * The console host: starts the game as the engine would (Splash first) and runs the console
+ * commands of ../shared/SCENE.md as the player's taps and keys. Tests drive the game through it too.
+ */
+using System;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class GameHost
+{
+    /// <summary>A fresh start: the scenes are registered, "Splash" is loaded, and frames run until
+    /// SplashManger has opened "GameMain" and its scripts have started.</summary>
+    public static void Start()
+    {
+        Engine.Reset();
+        GameScenes.Register();
+        SceneManager.LoadScene("Splash");
+        for (int i = 0; i < 3; i++) Engine.Frame();
+    }
+
+    /// <summary>Runs one console command; returns false for "quit" or once the game has quit.</summary>
+    public static bool Command(string line)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        switch (words[0])
+        {
+            case "quit":
+                return false;
+            case "wait":
+                Engine.RunFor(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            case "click":
+                Click(words[1], words[2]);
+                break;
+            case "key":
+                Engine.KeyUp((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                break;
+            case "pause":
+            case "resume":
+                Engine.ApplicationPause(words[0] == "pause");
+                break;
+            case "show":
+                if (words.Length == 1) foreach (GameObject root in Engine.Roots) Show(root, 0);
+                else if (GameObject.Find(words[1])) Show(GameObject.Find(words[1]), 0);
+                else Console.WriteLine("no active object " + words[1]);
+                break;
+            default:
+                Console.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+        Engine.Frame();
+        return !Engine.quitRequested;
+    }
+
+    // What a Button or EventTrigger bound to the method does; a disabled button does nothing.
+    private static void Click(string name, string method)
+    {
+        GameObject go = GameObject.Find(name);
+        if (!go) Console.WriteLine("no active object " + name);
+        else if (go.GetComponent<Button>() != null && !go.GetComponent<Button>().enabled) Console.WriteLine(name + " is off");
+        else go.SendMessage(method);
+    }
+
+    private static void Show(GameObject go, int depth)
+    {
+        if (!go.activeSelf) return;
+        StringBuilder line = new StringBuilder(new string(' ', depth * 2) + go.name);
+        Text text = go.GetComponent<Text>();
+        if (text != null && text.enabled) line.Append(" \"" + text.text.Replace("\n", "\\n") + "\"");
+        Image image = go.GetComponent<Image>();
+        if (image != null && image.sprite) line.Append(" " + image.sprite.name);
+        Slider slider = go.GetComponent<Slider>();
+        if (slider != null) line.Append(" " + slider.value.ToString(CultureInfo.InvariantCulture));
+        Button button = go.GetComponent<Button>();
+        if (button != null && !button.enabled) line.Append(" off");
+        Console.WriteLine(line);
+        for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, depth + 1);
+    }
+}
