@@ -405,7 +405,7 @@ public class JobTests : GameTest
     [Fact] // 20
     public void ReviewWindowAppearsOnceAndTheClearWindowCloses()
     {
-        StartWith(d => { d.itemLevel[6] = 0; d.replayStoryFlgArray[7] = true; });
+        StartWith(d => { d.syatikuPoint = 50; d.replayStoryFlgArray[7] = true; });
         StoryManager story = Get<StoryManager>("StoryPlace");
         story.SetNo(7);
         story.StoryEndProcess();
@@ -418,9 +418,14 @@ public class JobTests : GameTest
         GameHost.Start();
         Assert.True(Data.reviewFlg);
 
+        Assert.False(Active("Mob6"));
         Manager.CallStory(14, false);
         ReadStory();
         Do("wait 3.3");
+        Assert.Equal(GameManager.GAME_STAT.ENDING, Manager.gameStat);
+        Assert.Equal(4, Data.storyProgress);
+        Assert.Equal(0, Data.syatikuPoint);
+        Assert.True(Active("Mob6"));
         Assert.True(Active("ClearWindow"));
         Do("click ClearWindow Close");
         Assert.False(Active("ClearWindow"));

@@ -1,6 +1,7 @@
 /*
  * Rules the jobs rest on: number format, item price, save refusal, tap bonus, absence-bonus cap,
- * which colleagues stay hidden, and the home pictures chosen by story flags.
+ * which colleagues stay hidden, the home pictures chosen by story flags, the story table as the
+ * typewriter reads it, and the progress that story ends set.
  */
 using System;
 using System.Runtime.Serialization;
@@ -43,7 +44,7 @@ public class RuleTests : GameTest
     public void ItemPriceGrowsBySevenPercentAndStopsAtLevel1001()
     {
         EndPrologue();
-        Data.syatikuPoint = 1e12;
+        Data.syatikuPoint = 1e40;                 // above the level-1001 price (~8e30)
         Transform item = ItemAtLevel(0);
         Assert.Equal("30P", Price(item));
         Assert.True(BuyEnabled(item));
@@ -145,5 +146,36 @@ public class RuleTests : GameTest
         Assert.True(home.tuma.activeSelf);
         Assert.Equal("tuma_0", pic(home.tuma));
         Assert.Equal("home_bg_0", home.homeBg.sprite.name);
+    }
+
+    [Fact]
+    public void EveryStoryPlaysToItsEnd()
+    {
+        for (int no = 1; no <= 14; no++)
+        {
+            GameHost.Start();
+            output.GetStringBuilder().Clear();
+            Manager.CallStory(no, false);
+            ReadStory();
+            Assert.DoesNotContain("Exception", output.ToString());
+        }
+    }
+
+    [Fact]
+    public void StoryEndsRaiseTheProgressAndChangeTheBubbleLines()
+    {
+        EndPrologue();
+        StoryManager story = Get<StoryManager>("StoryPlace");
+        int[,] ends = { { 5, 1 }, { 8, 2 }, { 12, 3 } };
+        for (int i = 0; i < 3; i++)
+        {
+            Data.replayStoryFlgArray[ends[i, 0]] = true;
+            story.SetNo(ends[i, 0]);
+            story.StoryEndProcess();
+            Do("wait 0.1");
+            Assert.Equal(ends[i, 1], Data.storyProgress);
+            Assert.True(Data.storyFlgArray[ends[i, 0]]);
+        }
+        Assert.Contains("死にたい・・・", (string[])Field(Get<FukidasiManager>("FukidasiPlace"), "fukidasiConent"));
     }
 }
