@@ -70,8 +70,9 @@ public static class GameScenes
         sound.Voice = new AudioClip[0];
 
         GameObject splash = Obj("Splash");
-        splash.AddComponent<SplashManger>().logo = Obj("Logo", splash.transform);
-        Picture(splash.GetComponent<SplashManger>().logo);
+        GameObject logo = Obj("Logo", splash.transform);
+        Picture(logo);
+        splash.AddComponent<SplashManger>().logo = logo;
     }
 
     // ---- GameMain ----

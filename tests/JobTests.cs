@@ -165,7 +165,7 @@ public class JobTests : GameTest
     {
         StartWith(d => d.replayStoryFlgArray[1] = true);
         Do("click UI OpenReplayStory", "wait 0.1");
-        Assert.Equal(15, GameObject.FindGameObjectsWithTag("Untagged").Count(o => o.name.StartsWith("StoryItem_")));
+        Assert.Equal(15, GameObject.Find("ReplayStoryGroup").transform.childCount);
         Assert.Equal("期待の新人", GameObject.Find("StoryItem_1").transform.Find("StoryName").GetComponent<Text>().text);
         Assert.Equal("？？？", GameObject.Find("StoryItem_2").transform.Find("StoryName").GetComponent<Text>().text);
         Do("click StoryItem_2 ReplayStory");
@@ -385,7 +385,7 @@ public class JobTests : GameTest
     {
         EndPrologue();
         Do("key Escape", "key Escape");
-        Assert.Single(GameObject.FindGameObjectsWithTag("Untagged"), o => o.name == "ExitWindow");
+        Assert.Equal(1, GameObject.Find("PopupPlace").transform.childCount);
         Assert.Equal("PopupPlace", GameObject.Find("ExitWindow").transform.parent.name);
         Do("click ExitWindow Close", "key Menu", "wait 0.1");
         Assert.True(Active("ExitWindow"));
