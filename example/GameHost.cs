@@ -44,9 +44,9 @@ public static class GameHost
                 Engine.ApplicationPause(words[0] == "pause");
                 break;
             case "show":
+                GameObject shown = words.Length == 1 ? null : Named(words[1]);
                 if (words.Length == 1) foreach (GameObject root in Engine.Roots) Show(root, 0);
-                else if (GameObject.Find(words[1])) Show(GameObject.Find(words[1]), 0);
-                else Console.WriteLine("no active object " + words[1]);
+                else if (shown) Show(shown, 0);
                 break;
             default:
                 Console.WriteLine("unknown command: " + words[0]);
@@ -59,10 +59,19 @@ public static class GameHost
     // What a Button or EventTrigger bound to the method does; a disabled button does nothing.
     private static void Click(string name, string method)
     {
+        GameObject go = Named(name);
+        if (!go) return;
+        Button button = go.GetComponent<Button>();
+        if (button != null && !button.enabled) Console.WriteLine(name + " is off");
+        else go.SendMessage(method);
+    }
+
+    // The first active object of that name, else null after saying there is none.
+    private static GameObject Named(string name)
+    {
         GameObject go = GameObject.Find(name);
         if (!go) Console.WriteLine("no active object " + name);
-        else if (go.GetComponent<Button>() != null && !go.GetComponent<Button>().enabled) Console.WriteLine(name + " is off");
-        else go.SendMessage(method);
+        return go;
     }
 
     private static void Show(GameObject go, int depth)
