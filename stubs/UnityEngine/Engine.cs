@@ -59,11 +59,7 @@ namespace UnityEngine
         /// <summary>OnApplicationPause(paused) to every active script that has it.</summary>
         public static void ApplicationPause(bool paused)
         {
-            foreach (MonoBehaviour s in ActiveScripts().ToList())
-            {
-                MethodInfo m = FindMethod(s.GetType(), "OnApplicationPause");
-                if (m != null) Call(s, m, new object[] { paused });
-            }
+            foreach (MonoBehaviour s in ActiveScripts().ToList()) Message(s, "OnApplicationPause", paused);
         }
 
         public static void RunFor(float seconds)
@@ -191,10 +187,10 @@ namespace UnityEngine
             return null;
         }
 
-        private static void Message(MonoBehaviour s, string name)
+        private static void Message(MonoBehaviour s, string name, object arg = null)
         {
             MethodInfo m = FindMethod(s.GetType(), name);
-            if (m != null) Call(s, m, m.GetParameters().Length == 0 ? null : new object[] { null });
+            if (m != null) Call(s, m, m.GetParameters().Length == 0 ? null : new[] { arg });
         }
 
         /// <summary>Calls a script's method; an exception is printed and the frame goes on.</summary>
