@@ -56,12 +56,14 @@ public static class GameHost
         return !Engine.quitRequested;
     }
 
-    // What a Button or EventTrigger bound to the method does; a disabled button does nothing.
+    // What a Button or EventTrigger bound to the method does; a disabled button does nothing. The
+    // button that stands for the object is its own, else one on a direct child (an item's BuyBtn).
     private static void Click(string name, string method)
     {
         GameObject go = Named(name);
         if (!go) return;
         Button button = go.GetComponent<Button>();
+        for (int i = 0; button == null && i < go.transform.childCount; i++) button = go.transform.GetChild(i).GetComponent<Button>();
         if (button != null && !button.enabled) Console.WriteLine(name + " is off");
         else go.SendMessage(method);
     }
@@ -78,6 +80,8 @@ public static class GameHost
     {
         if (!go.activeSelf) return;
         StringBuilder line = new StringBuilder(new string(' ', depth * 2) + go.name);
+        Vector3 at = go.transform.localPosition;
+        if (at.x != 0 || at.y != 0) line.Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.#}, {1:0.#})", at.x, at.y));
         Text text = go.GetComponent<Text>();
         if (text != null && text.enabled) line.Append(" \"" + text.text.Replace("\n", "\\n") + "\"");
         Image image = go.GetComponent<Image>();
@@ -86,6 +90,8 @@ public static class GameHost
         if (slider != null) line.Append(" " + slider.value.ToString(CultureInfo.InvariantCulture));
         Button button = go.GetComponent<Button>();
         if (button != null && !button.enabled) line.Append(" off");
+        foreach (AudioSource source in go.GetComponents<AudioSource>())
+            if (source.isPlaying) line.Append(" " + source.clip.name + (source.mute ? " muted" : ""));
         Console.WriteLine(line);
         for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, depth + 1);
     }
