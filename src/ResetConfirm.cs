@@ -84,11 +84,12 @@ public class ResetConfirm : MonoBehaviour {
         GameObject.FindGameObjectWithTag("UI").GetComponent<UIManager>().OpenSyatikuSprit();
 
 
-        //フキダシをリセットした状態にする
-        GameObject.Find("FukidasiPlace").GetComponent<FukidasiManager>().SetFukidasiObj();
-
         //モブキャラクターを初期化する
         GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>().ShowAllMob();
+
+        //フキダシをリセットした状態にする
+        GameObject.Find("FukidasiPlace").GetComponent<FukidasiManager>().SetFukidasiObj();
+        GameObject.Find("FukidasiPlace").GetComponent<FukidasiManager>().UpdateFukidashiMessage();
 
         //ウィンドウを閉じる
         Close();

@@ -52,6 +52,7 @@ public class StoryManager : MonoBehaviour
     {
 				adsFlg = false;
         this.no = storyNo;
+        this.replayFlg = false;
     }
 
     private IEnumerator StoryReady()
@@ -93,6 +94,23 @@ public class StoryManager : MonoBehaviour
 				if(!this.gameData.replayStoryFlgArray[this.no]){
 						this.tapNext.GetComponent<StoryTypeWriter>().enabled = false;
 				}
+        if (replayFlg)
+        {
+            //アナリティクス処理
+            if (GoogleAnalytics.instance)
+            {
+                GoogleAnalytics.instance.LogEvent("リプレイ", param.StoryName);
+            }
+        }
+        else
+        {
+            //アナリティクス処理
+            if (!this.gameData.replayStoryFlgArray[this.no] && GoogleAnalytics.instance)
+            {
+                GoogleAnalytics.instance.LogEvent("ストーリー", param.StoryName);
+            }
+        }
+
         switch (this.no)
         {
             case 0:
@@ -116,7 +134,7 @@ public class StoryManager : MonoBehaviour
 								break;
 
 						case 5:
-								gameData.storyProgress = 1;
+								if (!replayFlg) gameData.storyProgress = 1;
 						    gameData.Save();
                 StartCoroutine(RemoveColleague());
             	  GameObject.Find("FukidasiPlace").GetComponent<FukidasiManager>().UpdateFukidashiMessage();
@@ -131,7 +149,7 @@ public class StoryManager : MonoBehaviour
 								break;
 
 						case 8:
-								gameData.storyProgress = 2;
+								if (!replayFlg) gameData.storyProgress = 2;
 						    gameData.Save();
                 StartCoroutine(RemoveColleague());
             	  GameObject.Find("FukidasiPlace").GetComponent<FukidasiManager>().UpdateFukidashiMessage();
@@ -150,7 +168,7 @@ public class StoryManager : MonoBehaviour
 								break;
 
 						case 12:
-								gameData.storyProgress = 3;
+								if (!replayFlg) gameData.storyProgress = 3;
 						    gameData.Save();
                 StartCoroutine(StoryEnd());
            		  GameObject.Find("FukidasiPlace").GetComponent<FukidasiManager>().UpdateFukidashiMessage();
@@ -161,28 +179,11 @@ public class StoryManager : MonoBehaviour
                 break;
 
             case 14:
-								gameData.storyProgress = 4;
+								if (!replayFlg) gameData.storyProgress = 4;
 						    gameData.Save();
-                StartCoroutine(EndingProc());
+                StartCoroutine(replayFlg ? StoryEnd() : EndingProc());
              		GameObject.Find("FukidasiPlace").GetComponent<FukidasiManager>().UpdateFukidashiMessage();
 		            break;
-        }
-
-        if (replayFlg)
-        {
-            //アナリティクス処理
-            if (GoogleAnalytics.instance)
-            {
-                GoogleAnalytics.instance.LogEvent("リプレイ", param.StoryName);
-            }
-        }
-        else
-        {
-            //アナリティクス処理
-            if (!this.gameData.replayStoryFlgArray[this.no] && GoogleAnalytics.instance)
-            {
-                GoogleAnalytics.instance.LogEvent("ストーリー", param.StoryName);
-            }
         }
     }
 

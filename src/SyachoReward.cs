@@ -36,15 +36,15 @@ public class SyachoReward : MonoBehaviour {
         gameData.syatikuPoint += rewardSyatikuP;
         gameData.totalSyatikuPoint += rewardSyatikuP;
         gameData.syatikuSprit++;
-        // During the triple-points phase the gauge is left alone so that TapManager can keep
-        // draining it.
+        // During the triple-points phase the gauge and its slider are left alone so that
+        // TapManager can keep draining it.
         if (!tapManager.syatikuGageMaxFlg) {
             gameData.syatikuGage += 10;
         }
         gameData.Save();
         // The slider is found by object name and must exist, or this line throws before the popup
         // is destroyed.
-        GameObject.Find ("SyatikuGage").GetComponent<Slider> ().value = (float)gameData.syatikuGage;
+        if (!tapManager.syatikuGageMaxFlg) GameObject.Find ("SyatikuGage").GetComponent<Slider> ().value = (float)gameData.syatikuGage;
         tapManager.SetText ();
         Destroy (this.gameObject);
     }

@@ -31,6 +31,7 @@ public class JobTests : GameTest
         Assert.Equal(GameManager.GAME_STAT.STORY, Manager.gameStat);
         EndPrologue();
         Assert.True(Data.storyFlgArray[0]);
+        Assert.Contains("Analytics event: ストーリー / 入社の日", output.ToString());
         Assert.False(Active("Prologue(Clone)"));
         Assert.Equal(GameManager.GAME_STAT.NORMAL, Manager.gameStat);
         GameHost.Start();
@@ -321,7 +322,7 @@ public class JobTests : GameTest
     [Fact] // 15
     public void SoulResetTradesItemLevelsForSouls()
     {
-        StartWith(d => { d.itemLevel[0] = 3; d.itemLevel[1] = 2; d.syatikuPoint = 500; d.storyFlgArray[2] = true; });
+        StartWith(d => { d.itemLevel[0] = 3; d.itemLevel[1] = 2; d.syatikuPoint = 500; d.storyFlgArray[2] = true; d.storyProgress = 1; });
         Assert.False(Active("Mob6"));
         Do("click UI OpenSyatikuSprit", "wait 0.1", "click SyatikuSprit ResetData", "wait 0.1");
         Assert.Equal("5個", TextOf("SpritNum"));
@@ -336,6 +337,9 @@ public class JobTests : GameTest
         Assert.False(Active("Item_1"));
         Assert.Equal("社畜の魂：5", TextOf("Title"));
         Assert.True(Active("Mob6"));
+        FukidasiManager bubbles = Get<FukidasiManager>("FukidasiPlace");
+        Assert.Contains(GameObject.Find("Mob6"), (GameObject[])Field(bubbles, "fukidasiTarget"));
+        Assert.Contains("頑張ろう", (string[])Field(bubbles, "fukidasiConent"));
     }
 
     [Fact] // 16

@@ -1,7 +1,8 @@
 /*
  * Rules the jobs rest on: number format, item price, save refusal, tap bonus, absence-bonus cap,
  * which colleagues stay hidden, the home pictures chosen by story flags, the story table as the
- * typewriter reads it, and the progress that story ends set.
+ * typewriter reads it, the progress that story ends set and replays leave alone, and the gauge
+ * that a boss reward leaves draining during fever.
  */
 using System;
 using System.Runtime.Serialization;
@@ -177,5 +178,44 @@ public class RuleTests : GameTest
             Assert.True(Data.storyFlgArray[ends[i, 0]]);
         }
         Assert.Contains("死にたい・・・", (string[])Field(Get<FukidasiManager>("FukidasiPlace"), "fukidasiConent"));
+    }
+
+    private void Replay(int no)
+    {
+        output.GetStringBuilder().Clear();
+        Do("click UI OpenReplayStory", "wait 0.1", "click StoryItem_" + no + " ReplayStory", "wait 0.2");
+        ReadStory();
+        Do("wait 4", "click ReplayStoryWinow Close");
+    }
+
+    [Fact]
+    public void ReplaysLeaveTheGameAsItWasAndTheNextStoryEndCountsAgain()
+    {
+        EndPrologue();
+        for (int no = 1; no <= 14; no++) Data.replayStoryFlgArray[no] = true;
+        Data.storyProgress = 3;
+        Data.syatikuPoint = 100;
+        Manager.SYATYO_TIME = 180;
+        Replay(5);
+        Assert.Equal(3, Data.storyProgress);
+        Replay(14);
+        Assert.Equal(100, Data.syatikuPoint);
+        Assert.Equal(GameManager.GAME_STAT.NORMAL, Manager.gameStat);
+
+        // After a soul reset, buying item 0 processes story 1's end as a first viewing.
+        Do("click Item_0 ButtonDown", "click Item_0 ButtonUp", "wait 0.1");
+        Assert.True(Data.storyFlgArray[1]);
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void BossRewardDuringFeverLeavesTheGaugeDraining()
+    {
+        EndPrologue();
+        Data.syatikuGage = 99;
+        Data.syachoFirstFlg = true;
+        for (int i = 0; i < 6; i++) Do("click Tap TapProc");
+        Do("wait 5.1", "click Syacho(Clone) TapSyacho", "click SyachoReward(Clone) Reward");
+        Assert.InRange(Get<Slider>("SyatikuGage").value, 40, 60);
     }
 }
