@@ -40,11 +40,11 @@ public class SyachoReward : MonoBehaviour {
         // TapManager can keep draining it.
         if (!tapManager.syatikuGageMaxFlg) {
             gameData.syatikuGage += 10;
+            // The slider is found by object name and must exist, or this line throws before the popup
+            // is destroyed.
+            GameObject.Find ("SyatikuGage").GetComponent<Slider> ().value = (float)gameData.syatikuGage;
         }
         gameData.Save();
-        // The slider is found by object name and must exist, or this line throws before the popup
-        // is destroyed.
-        if (!tapManager.syatikuGageMaxFlg) GameObject.Find ("SyatikuGage").GetComponent<Slider> ().value = (float)gameData.syatikuGage;
         tapManager.SetText ();
         Destroy (this.gameObject);
     }
