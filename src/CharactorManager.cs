@@ -106,8 +106,8 @@ public class CharactorManager : MonoBehaviour
 				spriteChangeTimeCount = 0;
 				moveSpriteNo++;
 
-				if (moveSpriteNo >= 3) {
-					moveSpriteNo = 1;
+				if (moveSpriteNo >= 4) {
+					moveSpriteNo = 0;
 				}
 
 				switch (moveStat) {

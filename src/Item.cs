@@ -183,6 +183,9 @@ public class Item : MonoBehaviour {
         {
             buySyatikuPoint.text = "-";
             syatikuPointPerSec.text = "-";
+            itemLv.enabled = true;
+            totalSyatikuPerSec.SetActive(true);
+            itemLv.text = "Lv:" + gameData.itemLevel[param.No];
             //合計獲得する社畜Pを表示させる
             totalSyatikuPerSec.GetComponent<Text>().text = CalcTotalSyatikuPerSec();
         }

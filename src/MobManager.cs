@@ -119,8 +119,8 @@ public class MobManager : MonoBehaviour
 				spriteChangeTimeCount = 0;
 				moveSpriteNo++;
 
-				if (moveSpriteNo >= 3) {
-					moveSpriteNo = 1;
+				if (moveSpriteNo >= 4) {
+					moveSpriteNo = 0;
 				}
 
 				switch (moveStat) {

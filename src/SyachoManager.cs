@@ -112,9 +112,9 @@ public class SyachoManager : MonoBehaviour {
          {
            this.spriteChangeTimeCount = 0;
            this.moveSpriteNo++;
-           if(this.moveSpriteNo >= 3)
+           if(this.moveSpriteNo >= 4)
            {
-             this.moveSpriteNo = 1;
+             this.moveSpriteNo = 0;
            }
 
            switch(this.moveStat)

@@ -42,8 +42,8 @@ public class UIManager : MonoBehaviour {
                 syatikuTimeCount = 0;
             }
         }
-        // Shown as hour:minute, with the fractional minute rounded by the "00" format.
-        syatikuTime.text = syatikuTimeCount.ToString ("00") + ":" + syatikuTimeCountSec.ToString ("00");
+        // Shown as hour:minute, with the fractional minute dropped.
+        syatikuTime.text = syatikuTimeCount.ToString ("00") + ":" + ((int)syatikuTimeCountSec).ToString ("00");
     }
 	public void OpenItem(){
         if (GoogleAnalytics.instance) {
