@@ -71,14 +71,14 @@ public class FileController
 
 
   public void save(SaveData data){
-    Save<SaveData>("SyatiClicker", data);
+    Save<SaveData>(Constant.SAVE_DATA_STR, data);
 
     // PlayerPrefs.Save writes pending prefs to disk now rather than waiting for a normal quit.
     PlayerPrefs.Save();
   }
 
   public SaveData load(){
-    SaveData data = Load<SaveData>("SyatiClicker");
+    SaveData data = Load<SaveData>(Constant.SAVE_DATA_STR);
 
     if(data != null){
       return data;

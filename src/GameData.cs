@@ -98,11 +98,11 @@ public class GameData : MonoBehaviour {
     //現在はすべて日本語固定
     if (Application.systemLanguage != SystemLanguage.Japanese)
     {
-      localizeLang = 0;
+      localizeLang = Constant.LOCALIZE_JA;
     }
     else
     {
-      localizeLang = 0;
+      localizeLang = Constant.LOCALIZE_JA;
     }
   }
 

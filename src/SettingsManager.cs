@@ -14,7 +14,7 @@ public class SettingsManager : MonoBehaviour {
 	// 全体の初期化処理
 	void Start () {
         //現在の音のフラグをチェックして音が鳴っているかの画像変更する
-        if (PlayerPrefs.GetInt("syatiku_clicker_sound_flg",1) == 1) {
+        if (PlayerPrefs.GetInt(Constant.SOUND_FLG_NAME,1) == 1) {
             soundImg.sprite = soundSprite[0];
         } else
         {
@@ -28,14 +28,14 @@ public class SettingsManager : MonoBehaviour {
     public void SoundBtn()
     {
         SoundManager.Instance.PlaySE(SoundManager.ENUM_SE.BUTTON);
-        if (PlayerPrefs.GetInt("syatiku_clicker_sound_flg", 1) == 1)
+        if (PlayerPrefs.GetInt(Constant.SOUND_FLG_NAME, 1) == 1)
         {
-            PlayerPrefs.SetInt("syatiku_clicker_sound_flg", 0);
+            PlayerPrefs.SetInt(Constant.SOUND_FLG_NAME, 0);
             SoundManager.Instance.StopBGM();
             soundImg.sprite = soundSprite[1];
         } else
         {
-            PlayerPrefs.SetInt("syatiku_clicker_sound_flg", 1);
+            PlayerPrefs.SetInt(Constant.SOUND_FLG_NAME, 1);
             SoundManager.Instance.PlayBGM(SoundManager.ENUM_BGM.MAIN,true);
             soundImg.sprite = soundSprite[0];
         }

@@ -90,7 +90,7 @@ public partial class SoundManager : MonoBehaviour {
 	public void PlayBGM (ENUM_BGM bgmNo, bool loopFlg = true) {
 		int bgmNoInt = (int)bgmNo;
 		
-		if (PlayerPrefs.GetInt ("syatiku_clicker_sound_flg", 1) == 1) {
+		if (PlayerPrefs.GetInt (Constant.SOUND_FLG_NAME, 1) == 1) {
 			//indexの値が音声数オーバーしていないかチェック
 			if (0 > bgmNoInt || BGM.Length <= bgmNoInt) {
 				return;
@@ -116,7 +116,7 @@ public partial class SoundManager : MonoBehaviour {
 	public void PlaySE (ENUM_SE seNo) {
 		int seNoInt = (int)seNo;
 
-		if (PlayerPrefs.GetInt ("syatiku_clicker_sound_flg", 1) == 1) {
+		if (PlayerPrefs.GetInt (Constant.SOUND_FLG_NAME, 1) == 1) {
 			//indexの値が音声数オーバーしていないかチェック
 			if (0 > seNoInt || SE.Length <= seNoInt) {
 				return;
@@ -146,7 +146,7 @@ public partial class SoundManager : MonoBehaviour {
 	public void PlayVoice (ENUM_VOICE voiceNo) {
 		int voiceNoInt = (int)voiceNo;
 
-		if (PlayerPrefs.GetInt ("syatiku_clicker_sound_flg", 1) == 1) {
+		if (PlayerPrefs.GetInt (Constant.SOUND_FLG_NAME, 1) == 1) {
 			//indexの値が音声数オーバーしていないかチェック
 			if (0 > voiceNoInt || Voice.Length <= voiceNoInt) {
 				return;
