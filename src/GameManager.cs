@@ -160,7 +160,7 @@ public class GameManager : MonoBehaviour {
       storyPlace.GetComponent<StoryManager>().SetStoryData (storyNo,replay);
     }else{
       //プロローグ再生
-      GameObject go = Instantiate(storyProloguePref,storyPlace.transform,false) as GameObject;
+      GameObject go = Instantiate(storyProloguePref,storyPlace.transform,false);
       go.GetComponent<StoryManager>().SetStoryData (storyNo,replay);
     }
   }
@@ -237,7 +237,7 @@ public class GameManager : MonoBehaviour {
     if (!homeFlg) {
       homeFlg = true;
       companyFlg = false;
-      GameObject go =  Instantiate (homePref, homePlace, false)as GameObject;
+      GameObject go =  Instantiate (homePref, homePlace, false);
       GameObject.FindGameObjectWithTag ("Tap").GetComponent<TapManager> ().MoveHome (go);
     }
   }

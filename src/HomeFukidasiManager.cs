@@ -5,6 +5,7 @@
  * seconds. Only story playback stops the timer.
  */
 using UnityEngine;
+using UnityEngine.UI;
 
 public class HomeFukidasiManager : MonoBehaviour {
 
@@ -12,9 +13,9 @@ public class HomeFukidasiManager : MonoBehaviour {
   public GameObject fukidasiTuma;
   public GameObject fukidasiChara;
 
-  public UnityEngine.UI.Text fukidasiMusumeTxt;
-  public UnityEngine.UI.Text fukidasiTumaTxt;
-  public UnityEngine.UI.Text fukidasiCharaTxt;
+  public Text fukidasiMusumeTxt;
+  public Text fukidasiTumaTxt;
+  public Text fukidasiCharaTxt;
 
 
   private GameData gameData;

@@ -7,6 +7,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using UnityEngine.UI;
 
 public class HomeManager : MonoBehaviour {
 
@@ -20,13 +21,13 @@ public class HomeManager : MonoBehaviour {
   //親オブジェクトの場所
   public Transform home;
   //家のBG
- 	public UnityEngine.UI.Image homeBg;
+ 	public Image homeBg;
 
 
   //表示するスプライト
-  private UnityEngine.Sprite[] musumeSprite;
-  private UnityEngine.Sprite[] tumaSprite;
-  private UnityEngine.Sprite[] charaSprite;
+  private Sprite[] musumeSprite;
+  private Sprite[] tumaSprite;
+  private Sprite[] charaSprite;
 
   //ゲームデータ
   private GameData gameData;
@@ -68,28 +69,28 @@ public class HomeManager : MonoBehaviour {
     //娘
     if(gameData.storyFlgArray[8]){
       // Later flags win: flag 8 picks musume_2 even when flag 5 is also set.
-      musumeSprite = Resources.LoadAll<UnityEngine.Sprite>("musume/musume_2");
+      musumeSprite = Resources.LoadAll<Sprite>("musume/musume_2");
     }else if(gameData.storyFlgArray[5]){
-      musumeSprite = Resources.LoadAll<UnityEngine.Sprite>("musume/musume_1");
+      musumeSprite = Resources.LoadAll<Sprite>("musume/musume_1");
     }else{
-      musumeSprite = Resources.LoadAll<UnityEngine.Sprite>("musume/musume_0");
+      musumeSprite = Resources.LoadAll<Sprite>("musume/musume_0");
     }
     //妻
     if(gameData.storyFlgArray[8]&&!gameData.storyFlgArray[14]){
       // The wife and employee sprites change together, and only while flag 8 is set and flag 14 is
       // not.
-      tumaSprite = Resources.LoadAll<UnityEngine.Sprite>("tuma/tuma_1");
-      charaSprite = Resources.LoadAll<UnityEngine.Sprite>("home_chara/home_chara_1");
+      tumaSprite = Resources.LoadAll<Sprite>("tuma/tuma_1");
+      charaSprite = Resources.LoadAll<Sprite>("home_chara/home_chara_1");
     }else{
-      tumaSprite = Resources.LoadAll<UnityEngine.Sprite>("tuma/tuma_0");
-      charaSprite = Resources.LoadAll<UnityEngine.Sprite>("home_chara/home_chara_0");
+      tumaSprite = Resources.LoadAll<Sprite>("tuma/tuma_0");
+      charaSprite = Resources.LoadAll<Sprite>("home_chara/home_chara_0");
     }
 
     // LoadAll returns every sprite under the path and the first is shown, so each path must hold
     // at least one sprite.
-    musume.GetComponent<UnityEngine.UI.Image>().sprite = musumeSprite[0];
-    tuma.GetComponent<UnityEngine.UI.Image>().sprite = tumaSprite[0];
-    chara.GetComponent<UnityEngine.UI.Image>().sprite = charaSprite[0];
+    musume.GetComponent<Image>().sprite = musumeSprite[0];
+    tuma.GetComponent<Image>().sprite = tumaSprite[0];
+    chara.GetComponent<Image>().sprite = charaSprite[0];
 
     // After flag 12 the daughter is hidden, and the wife stays hidden until flag 14 brings her
     // back.
@@ -106,9 +107,9 @@ public class HomeManager : MonoBehaviour {
 		// Background 1 covers the same span in which the wife is hidden: flag 12 set and flag 14
 		// not.
 		if (gameData.storyFlgArray [12] && !gameData.storyFlgArray [14]) {
-			homeBg.sprite = Resources.Load<UnityEngine.Sprite>("home/home_bg_1");
+			homeBg.sprite = Resources.Load<Sprite>("home/home_bg_1");
 		} else {
-			homeBg.sprite = Resources.Load<UnityEngine.Sprite>("home/home_bg_0");
+			homeBg.sprite = Resources.Load<Sprite>("home/home_bg_0");
 		}
 	}
 

@@ -41,14 +41,14 @@ public class ItemManager : MonoBehaviour {
         //アイテムが見えていいかどうかを判定
         for (int i = 0; i < gameData.itemLevel.Length; i++) {
             if (gameData.itemLevel[i] == 0) {
-                GameObject spritItemObj = Instantiate(SystikuItemPref, itemPlace, false) as GameObject;
+                GameObject spritItemObj = Instantiate(SystikuItemPref, itemPlace, false);
                 spritItemObj.name = "Item_"+itemData.sheets[gameData.localizeLang].list[i].No;
                 spritItemObj.GetComponent<Item>().InitItemData(itemData.sheets[gameData.localizeLang].list[i],false);
                 
                 break;
             }
             
-            GameObject itemObj = Instantiate(SystikuItemPref, itemPlace, false) as GameObject;
+            GameObject itemObj = Instantiate(SystikuItemPref, itemPlace, false);
             itemObj.name = "Item_" + itemData.sheets[gameData.localizeLang].list[i].No;
             itemObj.GetComponent<Item>().InitItemData(itemData.sheets[gameData.localizeLang].list[i],true);
         }

@@ -31,7 +31,7 @@ public class ReplayStoryManager : MonoBehaviour {
         for (int i= 0;i< storyData.sheets[gameData.localizeLang].list.Count; i++)
         {
             
-            GameObject spritItemObj = Instantiate(replayStoryItem, itemPlace, false) as GameObject;
+            GameObject spritItemObj = Instantiate(replayStoryItem, itemPlace, false);
             spritItemObj.GetComponent<ReplayStoryItem>().InityStoryData(storyData.sheets[gameData.localizeLang].list[i]);
         }
 

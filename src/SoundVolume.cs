@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SoundVolume : object {
+public class SoundVolume {
 	
 	public float BGM = 1f;			//BGM音量
 	public float Voice = 1f;		//音声ボリューム

@@ -60,7 +60,7 @@ public class SpritItem : MonoBehaviour {
     public void BuyConfirm()
     {
         SoundManager.Instance.PlaySE(SoundManager.ENUM_SE.BUTTON);
-        GameObject obj = Instantiate(buyConfirm,GameObject.Find("PopupPlace").transform,false) as GameObject;
+        GameObject obj = Instantiate(buyConfirm,GameObject.Find("PopupPlace").transform,false);
         obj.GetComponent<SpritBuyConfirm>().SetDiscription(param.BuySprit,param.ItemName,this.GetComponent<SpritItem>());
     }
 

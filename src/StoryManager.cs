@@ -37,7 +37,7 @@ public class StoryManager : MonoBehaviour
         this.param = storyData.sheets[gameData.localizeLang].list[storyNo];
         if (storyNo != 0)
         {
-            GameObject obj = Instantiate(storyPref, this.gameObject.transform, false) as GameObject;
+            GameObject obj = Instantiate(storyPref, this.gameObject.transform, false);
             obj.name = "story";
             tapNext = GameObject.Find("StoryGroup").transform.FindChild("MessageWindow").gameObject;
             StartCoroutine(StoryReady());

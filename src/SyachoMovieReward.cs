@@ -12,7 +12,7 @@ public class SyachoMovieReward : MonoBehaviour {
 			private int rewardSytikuSprit;
 			// Use this for initialization
 			void Start () {
-					base.name = "SyachoMovieReward";
+					this.name = "SyachoMovieReward";
       		this.gameData = GameObject.FindGameObjectWithTag("GameData").GetComponent<GameData>();
 					this.tapManager = GameObject.FindGameObjectWithTag("Tap").GetComponent<TapManager>();
 

@@ -42,7 +42,7 @@ public class SyachoReward : MonoBehaviour {
             gameData.syatikuGage += 10;
             // The slider is found by object name and must exist, or this line throws before the popup
             // is destroyed.
-            GameObject.Find ("SyatikuGage").GetComponent<Slider> ().value = (float)gameData.syatikuGage;
+            GameObject.Find ("SyatikuGage").GetComponent<Slider> ().value = gameData.syatikuGage;
         }
         gameData.Save();
         tapManager.SetText ();

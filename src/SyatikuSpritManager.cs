@@ -65,7 +65,7 @@ public class SyatikuSpritManager : MonoBehaviour {
         for (int i=0;i<gameData.spritBonusSyatikuPSec.Length; i++) {
             
             if (gameData.spritBonusSyatikuPSec[i] == 0) {
-                GameObject spritItemObj = Instantiate(spritItem, itemPlace, false) as GameObject;
+                GameObject spritItemObj = Instantiate(spritItem, itemPlace, false);
                 spritItemObj.GetComponent<SpritItem>().SetData(spritData.sheets[gameData.localizeLang].list[i]);
             }
         }
@@ -75,7 +75,7 @@ public class SyatikuSpritManager : MonoBehaviour {
         {
             if (gameData.spritBonusTap[i] == 0)
             {
-                GameObject spritItemObj = Instantiate(spritItem, itemPlace, false) as GameObject;
+                GameObject spritItemObj = Instantiate(spritItem, itemPlace, false);
                 spritItemObj.GetComponent<SpritItem>().SetData(spritData.sheets[gameData.localizeLang].list[(gameData.spritBonusSyatikuPSec.Length) + i]);
             }
         }
@@ -85,7 +85,7 @@ public class SyatikuSpritManager : MonoBehaviour {
         {
             if (gameData.spritBonusHoutiTime[i] == 0)
             {
-                GameObject spritItemObj = Instantiate(spritItem, itemPlace, false) as GameObject;
+                GameObject spritItemObj = Instantiate(spritItem, itemPlace, false);
                 spritItemObj.GetComponent<SpritItem>().SetData(spritData.sheets[gameData.localizeLang].list[(gameData.spritBonusTap.Length + gameData.spritBonusSyatikuPSec.Length) + i]);
             }
         }

@@ -45,7 +45,7 @@ public class TapManager : MonoBehaviour {
         gameData = GameObject.FindGameObjectWithTag ("GameData").GetComponent<GameData> ();
         gameManager = GameObject.FindGameObjectWithTag ("GameManager").GetComponent<GameManager> ();
         syatikuPTxt.text = Common.ConvSyatikuP (gameData.syatikuPoint);
-        syatikuGageObj.value = (float)gameData.syatikuGage;
+        syatikuGageObj.value = gameData.syatikuGage;
         CalcBunus ();
 	}
     void Update(){
@@ -98,7 +98,7 @@ public class TapManager : MonoBehaviour {
             // becomes 21.
             tapSyatikuP = double.Parse((tapSyatikuP*3).ToString("F0"));
         }
-        GameObject pointObj_ins = Instantiate (pointObj, pointPlace, false) as GameObject;
+        GameObject pointObj_ins = Instantiate (pointObj, pointPlace, false);
         // The label appears at the pointer's screen position converted to world space, with z set
         // to 0.
         pointObj_ins.transform.position = new Vector3 (Camera.main.ScreenToWorldPoint (Input.mousePosition).x,Camera.main.ScreenToWorldPoint (Input.mousePosition).y,0);
@@ -113,7 +113,7 @@ public class TapManager : MonoBehaviour {
             if (tapCount >= 6) {
                 tapCount = 0;
                 gameData.syatikuGage++;
-                syatikuGageObj.value = (float)gameData.syatikuGage;
+                syatikuGageObj.value = gameData.syatikuGage;
                 // The triple-points phase starts only when the slider value reaches exactly 100.
                 if (syatikuGageObj.value == 100) {
                     fillImg.sprite = fillFever;
@@ -133,7 +133,7 @@ public class TapManager : MonoBehaviour {
         if (syatikuGageMaxFlg) {
             autoSyatikuP = double.Parse((autoSyatikuP*3).ToString("F0"));
         }
-        GameObject pointObj_ins = Instantiate (pointObj_auto, pointPlace, false) as GameObject;
+        GameObject pointObj_ins = Instantiate (pointObj_auto, pointPlace, false);
         pointObj_ins.transform.localPosition = new Vector3 (Random.Range(autoSyatikuPX[0],autoSyatikuPX[1]),Random.Range(autoSyatikuPY[0],autoSyatikuPY[1]),0);
         pointObj_ins.GetComponent<PointObj>().SetPoint (Common.ConvSyatikuP(autoSyatikuP));
         gameData.syatikuPoint += autoSyatikuP;
