@@ -65,8 +65,7 @@ public class FileController
 
     var ms = new MemoryStream(Convert.FromBase64String(base64String));
     // Base64 or format errors from this chain are not caught here and reach the caller.
-    var ret = (T)bf.Deserialize(ms);
-    return ret;
+    return (T)bf.Deserialize(ms);
   }
 
 
@@ -78,13 +77,7 @@ public class FileController
   }
 
   public SaveData load(){
-    SaveData data = Load<SaveData>(Constant.SAVE_DATA_STR);
-
-    if(data != null){
-      return data;
-    }else{
-      return null;
-    }
+    return Load<SaveData>(Constant.SAVE_DATA_STR);
   }
 
   /// <summary>

@@ -30,14 +30,12 @@ public class ResetConfirm : MonoBehaviour {
     /// </summary>
     private string CalcSpritNum()
     {
-        string spritNumStr = string.Empty;
         for(int i=0;i< gameData.itemLevel.Length; i++)
         {
             spritNum += gameData.itemLevel[i];
 
         }
-        spritNumStr = spritNum.ToString()+"個";
-        return spritNumStr;
+        return spritNum.ToString()+"個";
     }
 
 

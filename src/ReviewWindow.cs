@@ -25,7 +25,7 @@ public class ReviewWindow : MonoBehaviour {
     public void OnClickClose()
     {
         SoundManager.Instance.PlaySE(SoundManager.ENUM_SE.BUTTON);
-        Destroy(this.gameObject); ;
+        Destroy(this.gameObject);
 
     }
 
