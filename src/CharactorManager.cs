@@ -74,7 +74,7 @@ public class CharactorManager : MonoBehaviour
 	private int moveSpriteNo;
 
 	private bool moveFlg;
-	private bool taklFlg;
+	private bool talkFlg;
 
 	// Use this for initialization
 	void Start ()

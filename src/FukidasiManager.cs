@@ -16,10 +16,10 @@ public class FukidasiManager : MonoBehaviour {
   //吹き出しの文字
   public Text fukidasiText;
   //表示する吹き出しのメッセージ
-  private string[] fukidasiConent;
+  private string[] fukidasiContent;
 
   //吹き出しの文字（社員用）
-  private string[,] syainFukidashiConent= new string[,]{
+  private string[,] syainFukidashiContent= new string[,]{
     //01
     {
       "仕事楽しい",
@@ -53,7 +53,7 @@ public class FukidasiManager : MonoBehaviour {
   };
 
   //退職するときのメッセージ
-  private string[] leaveMessege= new string[]{
+  private string[] leaveMessage= new string[]{
     "辞めてやる！","もう無理だ！","やってられるか！"
   };
 
@@ -108,10 +108,10 @@ public class FukidasiManager : MonoBehaviour {
     }
     if (fukidasiTimer >fukidasiTime){
       fukidasiTimer = 0;
-      int fukidasiRondomTarget = Random.Range (0, fukidasiTarget.Length);
+      int fukidasiRandomTarget = Random.Range (0, fukidasiTarget.Length);
       // The bubble is placed 32 units above the chosen speaker's local position.
-      fukidasi.transform.localPosition = new Vector2(fukidasiTarget[fukidasiRondomTarget].transform.localPosition.x,fukidasiTarget[fukidasiRondomTarget].transform.localPosition.y +32f);
-      fukidasiText.text = fukidasiConent[Random.Range(0,fukidasiConent.Length)];
+      fukidasi.transform.localPosition = new Vector2(fukidasiTarget[fukidasiRandomTarget].transform.localPosition.x,fukidasiTarget[fukidasiRandomTarget].transform.localPosition.y +32f);
+      fukidasiText.text = fukidasiContent[Random.Range(0,fukidasiContent.Length)];
       fukidasi.SetActive (true);
 
       // HideFukidasi turns the bubble off two seconds later. A leave message shown in that window
@@ -122,12 +122,12 @@ public class FukidasiManager : MonoBehaviour {
 
   //進捗に合わせて吹き出しの文章を更新
   public void UpdateFukidashiMessage(){
-    fukidasiConent = new string[3];
+    fukidasiContent = new string[3];
     // Rows are indexed by storyProgress, so values 0 to 4 are valid; row 4 repeats the cheerful
     // lines of row 0.
-    fukidasiConent [0] = syainFukidashiConent [gameData.storyProgress, 0];
-    fukidasiConent [1] = syainFukidashiConent [gameData.storyProgress, 1];
-    fukidasiConent [2] = syainFukidashiConent [gameData.storyProgress, 2];
+    fukidasiContent [0] = syainFukidashiContent [gameData.storyProgress, 0];
+    fukidasiContent [1] = syainFukidashiContent [gameData.storyProgress, 1];
+    fukidasiContent [2] = syainFukidashiContent [gameData.storyProgress, 2];
   }
 
   //吹き出しの表示対象をセット
@@ -153,7 +153,7 @@ public class FukidasiManager : MonoBehaviour {
     // Uses the same bubble and offset as the timed message, so it replaces any timed bubble still
     // showing.
     fukidasi.transform.localPosition = new Vector2(obj.transform.localPosition.x,obj.transform.localPosition.y +32f);
-    fukidasiText.text = leaveMessege [Random.Range (0, leaveMessege.Length)];
+    fukidasiText.text = leaveMessage [Random.Range (0, leaveMessage.Length)];
     fukidasi.SetActive (true);
 
     Invoke ("HideFukidasi",2);

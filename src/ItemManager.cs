@@ -41,9 +41,9 @@ public class ItemManager : MonoBehaviour {
         //アイテムが見えていいかどうかを判定
         for (int i = 0; i < gameData.itemLevel.Length; i++) {
             if (gameData.itemLevel[i] == 0) {
-                GameObject spritItemObj = Instantiate(SystikuItemPref, itemPlace, false);
-                spritItemObj.name = "Item_"+itemData.sheets[gameData.localizeLang].list[i].No;
-                spritItemObj.GetComponent<Item>().InitItemData(itemData.sheets[gameData.localizeLang].list[i],false);
+                GameObject nextItemObj = Instantiate(SystikuItemPref, itemPlace, false);
+                nextItemObj.name = "Item_"+itemData.sheets[gameData.localizeLang].list[i].No;
+                nextItemObj.GetComponent<Item>().InitItemData(itemData.sheets[gameData.localizeLang].list[i],false);
                 
                 break;
             }

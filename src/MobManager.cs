@@ -18,7 +18,7 @@ public class MobManager : MonoBehaviour
 		RIGHT,
 	}
 
-	private string[] fukidasiConent = new string[] {
+	private string[] fukidasiContent = new string[] {
 		"しんどいっす…",
 		"もうだめだ…",
 		"かえりたい…",
@@ -82,7 +82,7 @@ public class MobManager : MonoBehaviour
 	private int moveSpriteNo;
 
 	private bool moveFlg;
-	private bool taklFlg;
+	private bool talkFlg;
 
 	// Use this for initialization
 	void Start ()
@@ -268,7 +268,7 @@ public class MobManager : MonoBehaviour
 	private void HideFukidasi ()
 	{
 		fukidasi.SetActive (false);
-		taklFlg = false;
+		talkFlg = false;
 
 		ChangeStay ();
 	}

@@ -18,7 +18,7 @@ public class ReplayStoryItem : MonoBehaviour {
 
 
     // Use this for initialization
-    public void InityStoryData(StoryData.Param param)
+    public void InitStoryData(StoryData.Param param)
     {
         gameData = GameObject.FindGameObjectWithTag("GameData").GetComponent<GameData>();
         storyParam = param;

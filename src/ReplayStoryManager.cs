@@ -31,8 +31,8 @@ public class ReplayStoryManager : MonoBehaviour {
         for (int i= 0;i< storyData.sheets[gameData.localizeLang].list.Count; i++)
         {
             
-            GameObject spritItemObj = Instantiate(replayStoryItem, itemPlace, false);
-            spritItemObj.GetComponent<ReplayStoryItem>().InityStoryData(storyData.sheets[gameData.localizeLang].list[i]);
+            GameObject storyItemObj = Instantiate(replayStoryItem, itemPlace, false);
+            storyItemObj.GetComponent<ReplayStoryItem>().InitStoryData(storyData.sheets[gameData.localizeLang].list[i]);
         }
 
     }

@@ -97,10 +97,10 @@ public class SpritItem : MonoBehaviour {
         gameData.Save();
 
         //タップ効果を再計算する
-        GameObject.FindGameObjectWithTag("Tap").GetComponent<TapManager>().CalcBunus();
+        GameObject.FindGameObjectWithTag("Tap").GetComponent<TapManager>().CalcBonus();
 
         //袋を開いた時のステータスを再計算＋再描画をする
-        GameObject.Find("SyatikuSprit").GetComponent<SyatikuSpritManager>().UpdateSpriteDate();
+        GameObject.Find("SyatikuSprit").GetComponent<SyatikuSpritManager>().UpdateSpritData();
 
 
         Destroy(this.gameObject);

@@ -28,7 +28,7 @@ public class StoryTypeWriter : MonoBehaviour {
     public GameObject fade;
     public Image fadeImg;
 
-    private int i = 0;
+    private int charIndex = 0;
     private bool typewriteFlg;
     private bool arrowFlg;
     public bool skipFlg = false;
@@ -160,7 +160,7 @@ public class StoryTypeWriter : MonoBehaviour {
         }
 
         text.text = string.Empty;
-        i = 0;
+        charIndex = 0;
         typewriteFlg = true;
         arrowFlg = false;
         msgArrow.GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
@@ -170,7 +170,7 @@ public class StoryTypeWriter : MonoBehaviour {
     {
         allText = messageAry[part];
         text.text = string.Empty;
-        i = 0;
+        charIndex = 0;
         prologueFlg = true;
         typewriteFlg = true;
         arrowFlg = false;
@@ -192,11 +192,11 @@ public class StoryTypeWriter : MonoBehaviour {
             if (timer >= stringTime)
             {
                 timer = 0;
-                text.text = allText.Substring(0, i);
-                i++;
+                text.text = allText.Substring(0, charIndex);
+                charIndex++;
             }
 
-            if (i > allText.Length)
+            if (charIndex > allText.Length)
             {
                 typewriteFlg = false;
                 Hashtable ht = new Hashtable();
@@ -233,10 +233,10 @@ public class StoryTypeWriter : MonoBehaviour {
     public void PushMsgBox()
         //メッセージボックスを押したら
     {
-        if (typewriteFlg && i != allText.Length)
+        if (typewriteFlg && charIndex != allText.Length)
             //表示中に押したとき
         {
-            i = allText.Length - 1;
+            charIndex = allText.Length - 1;
         }
         else
         {

@@ -53,19 +53,19 @@ public class SyachoManager : MonoBehaviour {
 
   //歩いているか
   private bool moveFlg;
-  private bool taklFlg;
+  private bool talkFlg;
 
   private GameManager gameManager;
   private GameData gameData;
   
   private float syachoDelTime;
   private float syachoDelTimer;
-  private float syachoTaklTimer;
-  private float syachoTaklTime = 10.0f;
+  private float syachoTalkTimer;
+  private float syachoTalkTime = 10.0f;
 
   private bool tapFlg;
 
-  private string[] fukidasiConent = new string[]
+  private string[] fukidasiContent = new string[]
   {
     "この仕事やっといて",
     "栄養ドリンクの差し入れだよ",
@@ -142,7 +142,7 @@ public class SyachoManager : MonoBehaviour {
             if (this.gameData.syachoFirstFlg && this.gameManager.gameStat == GameManager.GAME_STAT.SYACHO)
             {
                 this.syachoDelTimer += Time.deltaTime;
-                this.syachoTaklTimer += Time.deltaTime;
+                this.syachoTalkTimer += Time.deltaTime;
             }
 
             if (this.syachoDelTimer >= this.syachoDelTime)
@@ -150,10 +150,10 @@ public class SyachoManager : MonoBehaviour {
                 this.HideSyacho();
             }
 
-            if (this.syachoTaklTimer >= this.syachoTaklTime)
+            if (this.syachoTalkTimer >= this.syachoTalkTime)
             {
-                this.syachoTaklTimer = 0;
-                this.fukidasiText.text = this.fukidasiConent[Random.Range(0, this.fukidasiConent.Length)];
+                this.syachoTalkTimer = 0;
+                this.fukidasiText.text = this.fukidasiContent[Random.Range(0, this.fukidasiContent.Length)];
                 this.fukidasi.SetActive(true);
                 this.Invoke("HideFukidasi", 2f);
             }
@@ -232,7 +232,7 @@ public class SyachoManager : MonoBehaviour {
   private void HideFukidasi()
   {
     this.fukidasi.SetActive(false);
-    this.taklFlg = false;
+    this.talkFlg = false;
     this.ChangeStay();
   }
 
@@ -248,7 +248,7 @@ public class SyachoManager : MonoBehaviour {
   public void HideSyacho()
   {
     this.syachoDelTimer = 0;
-    this.syachoTaklTimer = 0;
+    this.syachoTalkTimer = 0;
       Destroy(this.gameObject);
       this.gameManager.gameStat = GameManager.GAME_STAT.NORMAL;
   }

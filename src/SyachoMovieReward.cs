@@ -9,7 +9,7 @@ public class SyachoMovieReward : MonoBehaviour {
 			private TapManager tapManager;
 
 			private double rewardSyatikuP;
-			private int rewardSytikuSprit;
+			private int rewardSyatikuSprit;
 			// Use this for initialization
 			void Start () {
 					this.name = "SyachoMovieReward";
@@ -17,13 +17,13 @@ public class SyachoMovieReward : MonoBehaviour {
 					this.tapManager = GameObject.FindGameObjectWithTag("Tap").GetComponent<TapManager>();
 
 					this.rewardSyatikuP = System.Math.Ceiling(this.gameData.autoSyatikuPoint * this.tapManager.autoSyatikuPBonus) * 150;
-					this.rewardSytikuSprit = Random.Range(10, 51);
+					this.rewardSyatikuSprit = Random.Range(10, 51);
 					SetRewardText();
 			}
 
 			private void SetRewardText(){
 					this.syatikuPTxt.text = Common.ConvSyatikuP(this.rewardSyatikuP) + "P";
-					this.syatikuSpritTxt.text = this.rewardSytikuSprit + "個";
+					this.syatikuSpritTxt.text = this.rewardSyatikuSprit + "個";
 			}
 
    		public void PlayMovie(){
@@ -34,7 +34,7 @@ public class SyachoMovieReward : MonoBehaviour {
    		public void Reward(){
 					this.gameData.syatikuPoint += this.rewardSyatikuP;
 					this.gameData.totalSyatikuPoint += this.rewardSyatikuP;
-					this.gameData.syatikuSprit += this.rewardSytikuSprit;
+					this.gameData.syatikuSprit += this.rewardSyatikuSprit;
 
 	        this.gameData.Save();
 	        this.tapManager.SetText();

@@ -94,7 +94,7 @@ public class SyatikuSpritManager : MonoBehaviour {
     /// <summary>
     /// アイテムを購入し、データを更新して、再描画を行う処理
     /// </summary>
-    public void UpdateSpriteDate()
+    public void UpdateSpritData()
     {
         //先に生成されているアイテムオブジェクトを削除する
         GameObject[] obj = GameObject.FindGameObjectsWithTag("SpritItem");

@@ -1,6 +1,6 @@
 /*
  * Works out the points earned per tap and per second and shows them as floating labels. It also
- * fills the tap gauge and runs the triple-points phase. Start reads GameData and calls CalcBunus,
+ * fills the tap gauge and runs the triple-points phase. Start reads GameData and calls CalcBonus,
  * and Update drains the gauge during that phase and pays the automatic income once a second.
  * TapProc handles a single tap. Each payout adds to both the spendable and lifetime totals,
  * refreshes the text and saves.
@@ -46,7 +46,7 @@ public class TapManager : MonoBehaviour {
         gameManager = GameObject.FindGameObjectWithTag ("GameManager").GetComponent<GameManager> ();
         syatikuPTxt.text = Common.ConvSyatikuP (gameData.syatikuPoint);
         syatikuGageObj.value = gameData.syatikuGage;
-        CalcBunus ();
+        CalcBonus ();
 	}
     void Update(){
         // During the story nothing drains and no automatic income is paid.
@@ -166,7 +166,7 @@ public class TapManager : MonoBehaviour {
     /// {5, 10} gives a tap bonus of 0.15, and spritBonusSyatikuPSec {20} gives a per-second
     /// multiplier of 1.2.
     /// </summary>
-    public void CalcBunus(){
+    public void CalcBonus(){
         double bonus_temp = 0;
         double syatikuPersec = 0;
         tapSyatikuPBonus = 0;

@@ -339,7 +339,7 @@ public class JobTests : GameTest
         Assert.True(Active("Mob6"));
         FukidasiManager bubbles = Get<FukidasiManager>("FukidasiPlace");
         Assert.Contains(GameObject.Find("Mob6"), (GameObject[])Field(bubbles, "fukidasiTarget"));
-        Assert.Contains("頑張ろう", (string[])Field(bubbles, "fukidasiConent"));
+        Assert.Contains("頑張ろう", (string[])Field(bubbles, "fukidasiContent"));
     }
 
     [Fact] // 16

@@ -72,8 +72,8 @@ public class RuleTests : GameTest
         Data.spritBonusTap[0] = 5;
         Data.spritBonusTap[1] = 10;
         Data.spritBonusSyatikuPSec[0] = 20;
-        tap.CalcBunus();
-        tap.CalcBunus();
+        tap.CalcBonus();
+        tap.CalcBonus();
         Assert.Equal(0.15, tap.tapSyatikuPBonus, 1e-9);
         Assert.Equal(1.2, tap.autoSyatikuPBonus, 1e-9);
 
@@ -177,7 +177,7 @@ public class RuleTests : GameTest
             Assert.Equal(ends[i, 1], Data.storyProgress);
             Assert.True(Data.storyFlgArray[ends[i, 0]]);
         }
-        Assert.Contains("死にたい・・・", (string[])Field(Get<FukidasiManager>("FukidasiPlace"), "fukidasiConent"));
+        Assert.Contains("死にたい・・・", (string[])Field(Get<FukidasiManager>("FukidasiPlace"), "fukidasiContent"));
     }
 
     private void Replay(int no)
